@@ -54,7 +54,7 @@ public static class Cleaner {
             "If a sentence is already understandable, leave the wording exactly as it is. The result must still sound like the person who spoke it, not like you rewrote it. " +
             // (6) guards against the other failure: a model that treats a transcript as a question
             // and helpfully ANSWERS it. The length guard is the backstop for this.
-            $"(6) CRITICAL — keep the meaning, facts, names, numbers and intent exactly, and never add any information, word, sentence or content the speaker did not say. " +
+            "(6) CRITICAL — keep the meaning, facts, names, numbers and intent exactly, and never add any information, word, sentence or content the speaker did not say. " +
             $"Output ONLY the tidied {language} text — no markers, no preamble, no answer, no commentary, nothing else.";
     }
 
